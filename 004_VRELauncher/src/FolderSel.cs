@@ -1,0 +1,222 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Windows.Forms;
+
+namespace VRELauncher
+{
+    public partial class FolderSel : Form
+    {
+        private DirectoryInfo folder;
+
+        public FolderSel()
+        {
+            InitializeComponent();
+            // Setting SelectedIndex here raises SelectedIndexChanged, which already fills the tree
+            // for the first drive. InitTreeview then rebuilds the same tree.
+            InitializeDriverCombox();
+            InitTreeview();
+            btnSelect.Enabled = false;
+        }
+
+        /// <summary>
+        /// Initializes driver combox. get driver status and add to the combox
+        /// </summary>
+        void InitializeDriverCombox()
+        {
+            string[] drives = Directory.GetLogicalDrives();
+            cbxDriver.BeginUpdate();
+            cbxDriver.Items.Clear();
+            foreach (string  drive in drives)
+            {
+                // Strips the trailing separator, so "C:\" becomes "C:". The separator is added
+                // back wherever the name is used as a path.
+                string strname = drive.Remove(drive.Length - 1);
+                cbxDriver.Items.Add(new ImageComboxItem(0, strname));
+            }
+            cbxDriver.EndUpdate();
+            cbxDriver.SelectedIndex = 0;
+        }
+
+        void InitTreeview()
+        {
+            string foldename = cbxDriver.SelectedItem.ToString();
+            FillTree(foldename + "\\");
+        }
+
+        private void FillTree(string foldename)
+        {
+            tvFolder.BeginUpdate();
+            tvFolder.Nodes.Clear();
+            DirectoryInfo rootdir = new DirectoryInfo(foldename);
+            if (rootdir.Exists)
+            {
+                System.Windows.Forms.TreeNode node = new System.Windows.Forms.TreeNode(rootdir.FullName);
+                tvFolder.Nodes.Add(node);
+                GetSubDirs(node);
+            }
+            tvFolder.EndUpdate();
+        }
+
+        /// <summary>
+        /// Loads the children of parent and one level below them, so each visible child already
+        /// shows whether it can expand. Nodes that already have children are not read again. An
+        /// exception, such as an unreadable folder, stops loading and keeps the nodes added so far.
+        /// </summary>
+        private void GetSubDirs(TreeNode parent)
+        {
+            tvFolder.BeginUpdate();
+            try
+            {
+                if (parent.Nodes.Count == 0)
+                {
+                    DirectoryInfo fold = new DirectoryInfo(parent.FullPath);
+                    DirectoryInfo[] foldels = fold.GetDirectories();
+                    foreach (DirectoryInfo dir in foldels)
+                    {
+                        TreeNode node = new TreeNode(dir.Name);
+                        parent.Nodes.Add(node);
+                    }
+                }
+
+                foreach (TreeNode node in parent.Nodes)
+                {
+                    if (node.Nodes.Count == 0)
+                    {
+                        DirectoryInfo fold = new DirectoryInfo(node.FullPath);
+                        DirectoryInfo[] foldels = fold.GetDirectories();
+                        foreach (DirectoryInfo dir in foldels)
+                        {
+                            TreeNode subnod = new TreeNode(dir.Name);
+                            node.Nodes.Add(subnod);
+                        }
+                    }
+                }
+            }
+            catch (Exception error)
+            {
+                error.ToString();
+            }
+            tvFolder.EndUpdate();
+        }
+
+        /// <summary>
+        /// The root node text "C:\" plus the tree's "\" separator gives "C:\\Windows". Removing one
+        /// character at the doubled pair yields "C:\Windows". Only the first doubled pair after
+        /// index 1 is changed.
+        /// </summary>
+        private string fixPath(TreeNode node)
+        {
+            string fold = "";
+            try
+            {
+                fold = node.FullPath;
+                int index = fold.IndexOf("\\\\");
+                if (index > 1)
+                {
+                    fold = fold.Remove(index, 1);
+                }
+            }
+            catch (System.Exception)
+            {
+                return "";
+            }
+            return fold;
+
+        }
+
+        /// <summary>
+        /// Returns null unless a node was expanded or selected, that folder still exists, and a
+        /// node is selected. After Cancel it is always null. Text typed into the box is never
+        /// returned.
+        /// </summary>
+        public string FullPath
+        {
+            get
+            {
+                if ((folder == null) || (!folder.Exists) || (tvFolder.SelectedNode == null))
+                {
+                    return null;
+                }
+
+                return fixPath(tvFolder.SelectedNode);
+            }
+        }
+
+        
+        private void btnSelect_Click(object sender, EventArgs e)
+        {
+            DialogResult = DialogResult.OK;
+            
+            this.Close();
+        }
+
+        private void btnCancel_Click(object sender, EventArgs e)
+        {
+            folder = null;
+            this.Close();
+        }
+
+        /// <summary>
+        /// Subfolders are loaded before the node opens, so its children show expand glyphs as soon
+        /// as they appear.
+        /// </summary>
+        private void tvFolder_BeforeExpand(object sender, TreeViewCancelEventArgs e)
+        {
+            GetSubDirs(e.Node);
+            txtDirName.Text = fixPath(e.Node);
+            folder = new DirectoryInfo(e.Node.FullPath);
+        }
+
+        private void tvFolder_BeforeSelect(object sender, TreeViewCancelEventArgs e)
+        {
+            GetSubDirs(e.Node);
+            txtDirName.Text = fixPath(e.Node);
+            folder = new DirectoryInfo(e.Node.FullPath);
+        }
+
+        private void cbxDriver_SelectedIndexChanged(object sender, EventArgs e)
+        {
+            string fold1;
+            fold1 = cbxDriver.SelectedItem.ToString();
+            txtDirName.Text = fold1 + "\\";
+            FillTree(fold1 + "\\");
+        }
+
+        private void tvFolder_AfterSelect(object sender, TreeViewEventArgs e)
+        {
+            btnSelect.Enabled = true;
+        }
+
+        private void tvFolder_Leave(object sender, EventArgs e)
+        {
+        }
+
+        private void tvFolder_Enter(object sender, EventArgs e)
+        {
+            if (tvFolder.SelectedNode != null)
+            {
+                btnSelect.Enabled = true;
+            }
+
+        }
+
+        /// <summary>
+        /// Select stays disabled while focus is in the text box or the drive list. Entering the
+        /// tree with a node selected enables it again.
+        /// </summary>
+        private void txtDirName_Enter(object sender, EventArgs e)
+        {
+            btnSelect.Enabled = false;
+        }
+
+        private void cbxDriver_Enter(object sender, EventArgs e)
+        {
+            btnSelect.Enabled = false;
+        }
+
+    }
+
+
+}
