@@ -10,13 +10,14 @@ namespace DllPackage
         /// </summary>
         static string GetExePath()
         {
-            string fileName = System.Diagnostics.Process.GetCurrentProcess().MainModule.FileName;
+            // The entry assembly is the running .exe; under Mono the main module is the runtime.
+            string fileName = System.Reflection.Assembly.GetEntryAssembly().Location;
 
             // Walks back from the end, dropping one character per step until the last character is
-            // a backslash; a path with no backslash ends as an empty string.
+            // a folder separator; a path with none ends as an empty string.
             for (int i = fileName.Length; i > 0; i--)
             {
-                if (fileName[i-1]=='\\')
+                if (fileName[i-1]=='\\' || fileName[i-1]==System.IO.Path.DirectorySeparatorChar)
                 {
                     break;
                 }
@@ -33,7 +34,8 @@ namespace DllPackage
         static bool DoAction(string commandline, string flag, string directory, string filePath)
         {
             System.Diagnostics.ProcessStartInfo start = new System.Diagnostics.ProcessStartInfo();
-            start.FileName = commandline;
+            // The tool path comes quoted; Process.Start quotes it itself where needed.
+            start.FileName = commandline.Trim('"');
             start.Arguments = flag;
             // The working directory is the folder holding the project file, since GetDirectoryName
             // is applied to the file path passed in.

@@ -1,0 +1,32 @@
+using System.Diagnostics;
+using System.IO;
+
+namespace Tests
+{
+    /// <summary>Runs a program of bin/ under Mono as a user would, and a folder to work in.</summary>
+    static class Run
+    {
+        public static readonly string Bin = Path.GetDirectoryName(typeof(Run).Assembly.Location);
+
+        public static int Exe(string exe, string arguments, out string output)
+        {
+            ProcessStartInfo start = new ProcessStartInfo("mono", Path.Combine(Bin, exe) + " " + arguments);
+            start.UseShellExecute = false;
+            start.RedirectStandardOutput = true;
+            start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            using (Process process = Process.Start(start))
+            {
+                output = process.StandardOutput.ReadToEnd();
+                process.WaitForExit();
+                return process.ExitCode;
+            }
+        }
+
+        public static string NewFolder()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+    }
+}
