@@ -14,6 +14,7 @@ namespace Tests
             start.UseShellExecute = false;
             start.RedirectStandardOutput = true;
             start.EnvironmentVariables["MONO_IOMAP"] = "all";
+            start.EnvironmentVariables["PATH"] = Path.Combine(Bin, "../stubs/bin") + ":" + start.EnvironmentVariables["PATH"];
             using (Process process = Process.Start(start))
             {
                 output = process.StandardOutput.ReadToEnd();

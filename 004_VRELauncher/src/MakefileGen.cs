@@ -26,7 +26,6 @@ namespace VRELauncher
 		{
 			if (_sw != null)
 				_sw.WriteLine(comment);
-			_sw.WriteLine();
 		}
 
 		public void WriteStart()

@@ -4,6 +4,7 @@ using System.Xml;
 using System.IO;
 using Microsoft.Win32;
 using System.Windows.Forms;
+using DllPackage;
 
 namespace VRELauncher
 {
