@@ -13,6 +13,8 @@ namespace VRELauncher
         public FolderSel()
         {
             InitializeComponent();
+            // Paths are joined with this system's separator, "\" on Windows.
+            tvFolder.PathSeparator = Path.DirectorySeparatorChar.ToString();
             // Setting SelectedIndex here raises SelectedIndexChanged, which already fills the tree
             // for the first drive. InitTreeview then rebuilds the same tree.
             InitializeDriverCombox();
@@ -32,7 +34,7 @@ namespace VRELauncher
             {
                 // Strips the trailing separator, so "C:\" becomes "C:". The separator is added
                 // back wherever the name is used as a path.
-                string strname = drive.Remove(drive.Length - 1);
+                string strname = drive.TrimEnd(Path.DirectorySeparatorChar);
                 cbxDriver.Items.Add(new ImageComboxItem(0, strname));
             }
             cbxDriver.EndUpdate();
@@ -42,7 +44,7 @@ namespace VRELauncher
         void InitTreeview()
         {
             string foldename = cbxDriver.SelectedItem.ToString();
-            FillTree(foldename + "\\");
+            FillTree(foldename + tvFolder.PathSeparator);
         }
 
         private void FillTree(string foldename)
@@ -71,7 +73,7 @@ namespace VRELauncher
             {
                 if (parent.Nodes.Count == 0)
                 {
-                    DirectoryInfo fold = new DirectoryInfo(parent.FullPath);
+                    DirectoryInfo fold = new DirectoryInfo(fixPath(parent));
                     DirectoryInfo[] foldels = fold.GetDirectories();
                     foreach (DirectoryInfo dir in foldels)
                     {
@@ -84,7 +86,7 @@ namespace VRELauncher
                 {
                     if (node.Nodes.Count == 0)
                     {
-                        DirectoryInfo fold = new DirectoryInfo(node.FullPath);
+                        DirectoryInfo fold = new DirectoryInfo(fixPath(node));
                         DirectoryInfo[] foldels = fold.GetDirectories();
                         foreach (DirectoryInfo dir in foldels)
                         {
@@ -112,8 +114,9 @@ namespace VRELauncher
             try
             {
                 fold = node.FullPath;
-                int index = fold.IndexOf("\\\\");
-                if (index > 1)
+                int index = fold.IndexOf(tvFolder.PathSeparator + tvFolder.PathSeparator);
+                // Where the root is "/", the doubled pair stands at the start.
+                if (index > 1 || (index == 0 && tvFolder.PathSeparator == "/"))
                 {
                     fold = fold.Remove(index, 1);
                 }
@@ -166,22 +169,22 @@ namespace VRELauncher
         {
             GetSubDirs(e.Node);
             txtDirName.Text = fixPath(e.Node);
-            folder = new DirectoryInfo(e.Node.FullPath);
+            folder = new DirectoryInfo(fixPath(e.Node));
         }
 
         private void tvFolder_BeforeSelect(object sender, TreeViewCancelEventArgs e)
         {
             GetSubDirs(e.Node);
             txtDirName.Text = fixPath(e.Node);
-            folder = new DirectoryInfo(e.Node.FullPath);
+            folder = new DirectoryInfo(fixPath(e.Node));
         }
 
         private void cbxDriver_SelectedIndexChanged(object sender, EventArgs e)
         {
             string fold1;
             fold1 = cbxDriver.SelectedItem.ToString();
-            txtDirName.Text = fold1 + "\\";
-            FillTree(fold1 + "\\");
+            txtDirName.Text = fold1 + tvFolder.PathSeparator;
+            FillTree(fold1 + tvFolder.PathSeparator);
         }
 
         private void tvFolder_AfterSelect(object sender, TreeViewEventArgs e)

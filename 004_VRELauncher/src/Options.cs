@@ -993,7 +993,7 @@ namespace VRELauncher
                             case "gcccompiler":
                                 _gcccompiler = reader.Value.TrimStart();
                                 break;
-                            case "gcctccompiler":
+                            case "gcctcccompiler":
                                 _gcctcccompiler = reader.Value.TrimStart();
                                 break;
                             case "gcclinker":
@@ -1358,14 +1358,13 @@ namespace VRELauncher
         /// <summary>
         /// Maps the venus element: "checked" or "1" gives widget, "2" wallpaper, "3" launcher, "4"
         /// screen lock and "5" others. Any other text clears the VPI flag and sets VPI_NONE. The
-        /// fields are set as a side effect of reading.
+        /// fields are set as a side effect of reading, and the VPI flag is returned.
         /// </summary>
         private bool GetVenusType()
         {
 
             XmlTextReader reader = new XmlTextReader(_projConfig);
             reader.XmlResolver = null;
-            bool bchecked = false;
             if (!File.Exists(_projConfig))
             {
                 MessageBox.Show("Cannot find the config.xml file.",
@@ -1421,7 +1420,7 @@ namespace VRELauncher
                 }
             }
             reader.Close();
-            return bchecked;
+            return this._bstyleVPI;
         }
 
         
@@ -1957,11 +1956,7 @@ namespace VRELauncher
             int nSet = cbxCompiler.SelectedIndex;
             int oldSet = -1;
             int ioutType = Convert.ToInt32(GetOutputType());
-            if (ioutType == 1)//vsm
-            {
-                nSet++;
-            }
-            else if (ioutType == 2)//vso
+            if (ioutType == 2)//vso
             {
                 nSet++;
             }
