@@ -105,7 +105,7 @@ namespace Microsoft.VisualStudio.VCProjectEngine
     public class VCProject
     {
         readonly VCCollection _configurations = new VCCollection();
-        readonly VCCollection _filters = new VCCollection();
+        readonly VCFilter _top;
         readonly VCCollection _files = new VCCollection();
 
         internal VCProject(XmlElement root, string folder)
@@ -114,10 +114,8 @@ namespace Microsoft.VisualStudio.VCProjectEngine
             {
                 _configurations.Add(config.GetAttribute("Name"), new VCConfiguration(config));
             }
-            foreach (XmlElement filter in root.SelectNodes("Files/Filter"))
-            {
-                _filters.Add(filter.GetAttribute("Name"), new VCFilter(filter, folder));
-            }
+            // The Files element holds the top-level filters as a filter holds its own.
+            _top = new VCFilter((XmlElement)root.SelectSingleNode("Files") ?? root, folder);
             foreach (XmlElement file in root.SelectNodes("Files//File"))
             {
                 _files.Add(file.GetAttribute("RelativePath"), new VCFile(file, folder));
@@ -132,7 +130,7 @@ namespace Microsoft.VisualStudio.VCProjectEngine
         /// <summary>The top-level filters.</summary>
         public object Filters
         {
-            get { return _filters; }
+            get { return _top.Filters; }
         }
 
         /// <summary>Every file of the project, at any depth of filters.</summary>
