@@ -1,6 +1,5 @@
 using System.IO;
 using System.Xml;
-using Microsoft.Win32;
 using NUnit.Framework;
 using VRELauncher;
 
@@ -58,10 +57,7 @@ namespace Tests
         /// <summary>Sets the toolchain that Options keeps, then runs the launcher on the project.</summary>
         string Launch(ARMCompiler compiler, string arguments)
         {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\MRE"))
-            {
-                key.SetValue("compiler", (int)compiler, RegistryValueKind.DWord);
-            }
+            Run.SetCompiler((int)compiler);
             string output;
             Assert.AreEqual(0, Run.Exe("VRELauncher.exe", arguments, out output));
             return output;

@@ -20,7 +20,7 @@ namespace Tests
             dir = Run.NewFolder();
             Directory.CreateDirectory(Path.Combine(dir, "inc"));
             config = WriteConfig("0");
-            SetCompiler(0);
+            Run.SetCompiler(0);
         }
 
         string WriteConfig(string type, string venus = "0")
@@ -28,15 +28,6 @@ namespace Tests
             string file = Path.Combine(dir, "config.xml");
             File.WriteAllText(file, "<?xml version=\"1.0\"?>\n<packageinfo>\n  <output>\n    <type>" + type + "</type>\n    <mreversion>20</mreversion>\n    <venus>" + venus + "</venus>\n  </output>\n</packageinfo>\n");
             return file;
-        }
-
-        static void SetCompiler(int compiler)
-        {
-            using (RegistryKey key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\MRE"))
-            {
-                key.SetValue("compiler", compiler, RegistryValueKind.DWord);
-                key.SetValue("directory", 0, RegistryValueKind.DWord);
-            }
         }
 
         /// <summary>Options as the launcher's build creates it, shown on its Directory page so that its buttons click.</summary>

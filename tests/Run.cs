@@ -1,5 +1,6 @@
 using System.Diagnostics;
 using System.IO;
+using Microsoft.Win32;
 
 namespace Tests
 {
@@ -20,6 +21,17 @@ namespace Tests
                 output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
                 return process.ExitCode;
+            }
+        }
+
+        /// <summary>Chooses the launcher's toolchain as Options keeps it: the value and its key.</summary>
+        public static void SetCompiler(int compiler)
+        {
+            Registry.CurrentUser.CreateSubKey("SOFTWARE\\MRE\\compiler").Close();
+            using (RegistryKey key = Registry.CurrentUser.CreateSubKey("SOFTWARE\\MRE"))
+            {
+                key.SetValue("compiler", compiler, RegistryValueKind.DWord);
+                key.SetValue("directory", 0, RegistryValueKind.DWord);
             }
         }
 
