@@ -185,6 +185,29 @@ namespace Tests
         }
 
         [Test]
+        public void FolderChooserGivesTheFolderChosenInItsTree()
+        {
+            FolderSel chooser = new FolderSel();
+            BindingFlags flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            TreeView tree = (TreeView)typeof(FolderSel).GetField("tvFolder", flags).GetValue(chooser);
+            chooser.Shown += delegate
+            {
+                tree.Nodes[0].Expand();
+                foreach (TreeNode node in tree.Nodes[0].Nodes)
+                {
+                    if (node.Text == "tmp")
+                    {
+                        tree.SelectedNode = node;
+                    }
+                }
+                ((Button)typeof(FolderSel).GetField("btnSelect", flags).GetValue(chooser)).PerformClick();
+            };
+
+            Assert.AreEqual(DialogResult.OK, chooser.ShowDialog());
+            Assert.AreEqual("/tmp", chooser.FullPath);
+        }
+
+        [Test]
         public void GetRelativePathRewritesPathsOnTheSameDrive()
         {
             string path = "C:\\proj\\inc\\sub";

@@ -9,6 +9,8 @@ namespace VRELauncher
     public partial class FolderSel : Form
     {
         private DirectoryInfo folder;
+        // The last node selected; under Mono the tree forgets its selection once the dialog closes.
+        private TreeNode selectedNode;
 
         public FolderSel()
         {
@@ -138,12 +140,12 @@ namespace VRELauncher
         {
             get
             {
-                if ((folder == null) || (!folder.Exists) || (tvFolder.SelectedNode == null))
+                if ((folder == null) || (!folder.Exists) || (selectedNode == null))
                 {
                     return null;
                 }
 
-                return fixPath(tvFolder.SelectedNode);
+                return fixPath(selectedNode);
             }
         }
 
@@ -189,6 +191,7 @@ namespace VRELauncher
 
         private void tvFolder_AfterSelect(object sender, TreeViewEventArgs e)
         {
+            selectedNode = e.Node;
             btnSelect.Enabled = true;
         }
 
