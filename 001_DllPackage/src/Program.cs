@@ -5,7 +5,7 @@ namespace DllPackage
     class Program
     {
         /// <summary>
-        /// Returns the directory of the running executable with its trailing backslash kept, so
+        /// Returns the directory of the running executable with its trailing separator kept, so
         /// callers append tool names directly, e.g. "C:\sdk\DllPackage.exe" becomes "C:\sdk\".
         /// </summary>
         static string GetExePath()
