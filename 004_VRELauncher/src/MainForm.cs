@@ -80,10 +80,11 @@ namespace VRELauncher
             }
 
             string objects = "";
-            Directory.CreateDirectory(Path.Combine(dir, "arm"));
+            string arm = Path.Combine(dir, "arm");
+            Directory.CreateDirectory(arm);
             foreach (string source in vcproj.SrcFileList)
             {
-                string obj = Path.Combine(Path.Combine(dir, "arm"), Path.GetFileNameWithoutExtension(source) + ".o");
+                string obj = Path.Combine(arm, Path.GetFileNameWithoutExtension(source) + ".o");
                 objects += " " + Quote(obj);
                 if (!_buildAll && File.Exists(obj) && File.GetLastWriteTime(obj) > File.GetLastWriteTime(source))
                 {
@@ -104,9 +105,10 @@ namespace VRELauncher
                 foreach (string folder in libFolders)
                 {
                     string file = Path.Combine(FromProject(dir, folder), lib);
-                    if (found == null && File.Exists(file))
+                    if (File.Exists(file))
                     {
                         found = file;
+                        break;
                     }
                 }
                 if (found == null)
