@@ -145,6 +145,30 @@ namespace Tests
             StringAssert.Contains("\"" + new string('e', 25) + "\" \"1.0\" \"" + new string('d', 20) + "\" ", DigistArguments(Pack(out exitCode)));
         }
 
+        /// <summary>
+        /// A digest packer that fills its error stream past the pipe's buffer and fails: the
+        /// package stops with 1 instead of hanging or copying into the emulator.
+        /// </summary>
+        [Test]
+        public void FailingDigistPackerStopsThePackage()
+        {
+            MakeProject("20", "0", "0", "Hello", "Tester");
+            string tools = Run.NewFolder();
+            Directory.CreateDirectory(Path.Combine(tools, "ResEditor"));
+            foreach (string file in new string[] { "DllPackage.exe", "libkernel32.so", "AppConfig.ini", "ResEditor/CmdShell.exe" })
+            {
+                File.Copy(Path.Combine(Run.Bin, file), Path.Combine(tools, file));
+            }
+            string packer = Path.Combine(tools, "PackDigist.exe");
+            File.WriteAllText(packer, "#!/bin/sh\nhead -c 200000 /dev/zero | tr '\\0' x >&2\nexit 3\n");
+            System.Diagnostics.Process.Start("chmod", "+x " + packer).WaitForExit();
+
+            string output;
+            Assert.AreEqual(1, Run.Exe(Path.Combine(tools, "DllPackage.exe"), project, out output));
+            StringAssert.Contains("Digist packer error.", output);
+            Assert.IsFalse(Directory.Exists(mre));
+        }
+
         [Test]
         public void EarlyFailuresExitWithOne()
         {

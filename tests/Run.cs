@@ -18,7 +18,13 @@ namespace Tests
             start.EnvironmentVariables["PATH"] = Path.Combine(Bin, "../stubs/bin") + ":" + start.EnvironmentVariables["PATH"];
             using (Process process = Process.Start(start))
             {
-                output = process.StandardOutput.ReadToEnd();
+                // A run that hangs is ended after a minute, failing its test and not the whole run.
+                System.Threading.Tasks.Task<string> read = process.StandardOutput.ReadToEndAsync();
+                if (!process.WaitForExit(60000))
+                {
+                    process.Kill();
+                }
+                output = read.Result;
                 process.WaitForExit();
                 return process.ExitCode;
             }

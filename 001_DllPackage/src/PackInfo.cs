@@ -327,18 +327,17 @@ namespace DllPackage
                     string tmp = string.Empty;
 
                     // Moves to the element's text node so that reader.Value holds the content. An
-                    // empty element leaves Value empty, and the next read continues after it.
-                    reader.Read();
+                    // empty element keeps its own empty Value, so the node after it is not consumed.
+                    if (!reader.IsEmptyElement)
+                        reader.Read();
 
                     switch (name)
                     {
                         case "developer":
                             {
                                 _developer = reader.Value;
-                                // String.Trim returns a new string and the result is discarded, so
-                                // whitespace stays. The same holds for every Trim call below whose
-                                // result is not assigned.
-                                _developer.Trim();
+                                // Surrounding whitespace is not counted in the cap below.
+                                _developer = _developer.Trim();
                                 tmp = _developer;
 
                                 // Caps the developer at 20 characters; longer text is cut without
@@ -350,7 +349,7 @@ namespace DllPackage
                         case "appversion":
                             {
                                 _appVersion = reader.Value;
-                                _appVersion.Trim();
+                                _appVersion = _appVersion.Trim();
                                 tmp = _appVersion;
                                 if (tmp.Length > 20)
                                     _appVersion = tmp.Substring(0, 20);
@@ -492,7 +491,7 @@ namespace DllPackage
                         case "english":
                             {
                                 _englishName = reader.Value;
-                                _englishName.Trim();
+                                _englishName = _englishName.Trim();
                                 tmp = _englishName;
                                 // Display names are capped at 25 characters, e.g. a 30-character
                                 // name keeps its first 25.
@@ -503,17 +502,16 @@ namespace DllPackage
                         case "chinese":
                             {
                                 _chineseName = reader.Value;
-                                _chineseName.TrimStart();
-                                _chineseName.TrimEnd();
+                                _chineseName = _chineseName.TrimStart();
+                                _chineseName = _chineseName.TrimEnd();
 
-                                // A value starting with a carriage return is treated as empty,
-                                // since whitespace-only text is never trimmed here.
+                                // Trimmed above, a name that starts on a new line is kept.
                                 if (_chineseName.Length > 0 && '\r' == _chineseName[0])
                                 {
                                     _chineseName = string.Empty;
                                 }
 
-                                _chineseName.Trim();
+                                _chineseName = _chineseName.Trim();
 
                                 tmp = _chineseName;
 
@@ -524,8 +522,8 @@ namespace DllPackage
                         case "cht":
                             {
                                 _chtName = reader.Value;
-                                _chtName.TrimStart();
-                                _chtName.TrimEnd();
+                                _chtName = _chtName.TrimStart();
+                                _chtName = _chtName.TrimEnd();
 
                                 if (_chtName.Length > 0 && '\r' == _chtName[0])
                                 {
@@ -533,8 +531,8 @@ namespace DllPackage
                                 }
 
 
-                                _chtName.Trim();
-                                _chtName.Trim();
+                                _chtName = _chtName.Trim();
+                                _chtName = _chtName.Trim();
 
                                 tmp = _chtName;
 

@@ -50,10 +50,8 @@ namespace DllPackage
 
             using (System.Diagnostics.Process process = System.Diagnostics.Process.Start(start))
             {
-                // The error stream is read only after the process exits, so a tool that fills the
-                // pipe buffer before exiting can block both sides.
-                process.WaitForExit();
-                
+                // The error stream is read to its end before waiting for the exit, so a tool that
+                // writes more than the pipe buffer holds is not left blocked.
                 using (System.IO.StreamReader reader = process.StandardError)
                 {
                     try
@@ -70,6 +68,7 @@ namespace DllPackage
                     }
                 }
 
+                process.WaitForExit();
                 if (0 == process.ExitCode)
                 {
                     return true;
@@ -145,9 +144,8 @@ namespace DllPackage
                 PackInfo packInfo = new PackInfo(configFilePath);
                 packInfo.ParserConfigFile(configFilePath);
 
-                // A string length is never negative, so this check never fails; an empty or absent
-                // IMSI goes through.
-                if (packInfo.IMSI.Length < 0)
+                // An empty or absent IMSI stops the packing.
+                if (String.IsNullOrEmpty(packInfo.IMSI))
                 {
                     Console.WriteLine("IMSI number is empty.\r\n");
                     return 1;
@@ -455,23 +453,32 @@ namespace DllPackage
                 Console.WriteLine(flag);
 
                 // start process to do action
-                DoAction(PackDigist, flag, path, logPath);
+                if (!DoAction(PackDigist, flag, path, logPath))
+                {
+                    Console.WriteLine("Digist packer error.");
+                    return 1;
+                }
 
                 // copy to specify directory
                 string iniSource = path.Replace(".vcproj", ".ini");
 
                 if (System.IO.File.Exists(iniSource))
                 {
-                    // The reader is never closed, so the .ini file stays open until the process
-                    // ends.
+                    // The first line names the emulator.
                     System.IO.StreamReader strReader = new System.IO.StreamReader(iniSource);
 
                     string goal = strReader.ReadLine();
+                    strReader.Close();
+                    if (String.IsNullOrEmpty(goal))
+                    {
+                        Console.WriteLine("The emulator path is empty: " + iniSource);
+                        return 1;
+                    }
 
                     goal = System.IO.Path.GetDirectoryName(goal);
                     // Cuts the path at the last "MoDIS", e.g. "C:\x\MoDIS\bin\a.exe" gives "C:\x\"
-                    // and then "C:\x\WIN32FS\DRIVE_E\mre". Without "MoDIS" the suffix is joined to
-                    // the directory with no separator.
+                    // and then "C:\x\WIN32FS\DRIVE_E\mre". Without "MoDIS" the emulator's own folder
+                    // holds WIN32FS, e.g. "C:\x\bin\WIN32FS\DRIVE_E\mre".
                     int i = goal.LastIndexOf("MoDIS");
 
                     if (i > -1)
@@ -479,7 +486,7 @@ namespace DllPackage
                         goal = goal.Remove(i);
                     }
 
-                    goal += "WIN32FS\\DRIVE_E\\mre";
+                    goal = System.IO.Path.Combine(goal, "WIN32FS\\DRIVE_E\\mre");
 
                     try
                     {
