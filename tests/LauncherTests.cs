@@ -29,7 +29,7 @@ namespace Tests
   <Configurations>
     <Configuration Name=""Debug|Win32"">
       <Tool Name=""VCPreBuildEventTool""/>
-      <Tool Name=""VCCLCompilerTool"" Optimization=""0"" InlineFunctionExpansion=""0"" AdditionalIncludeDirectories=""inc"" PreprocessorDefinitions=""COUNT=3;WIN32"" StructMemberAlignment=""1"" WarningLevel=""4"" WarnAsError=""true"" DebugInformationFormat=""4""/>
+      <Tool Name=""VCCLCompilerTool"" Optimization=""0"" InlineFunctionExpansion=""0"" AdditionalIncludeDirectories=""inc;sdk"" PreprocessorDefinitions=""COUNT=3;WIN32"" StructMemberAlignment=""1"" WarningLevel=""4"" WarnAsError=""true"" DebugInformationFormat=""4""/>
       <Tool Name=""VCLinkerTool"" AdditionalDependencies=""util.lib"" AdditionalLibraryDirectories=""lib""/>
     </Configuration>
     <Configuration Name=""Release|Win32"">
@@ -46,6 +46,7 @@ namespace Tests
         <File RelativePath=""missing.c""/>
       </Filter>
     </Filter>
+    <Filter Name=""Resource Files""/>
     <Filter Name=""Header Files"">
       <File RelativePath="".\inc\calc.h""/>
     </Filter>
@@ -148,10 +149,10 @@ namespace Tests
             vcproj.ParserVCProj();
 
             string text = File.ReadAllText(makefile);
-            StringAssert.Contains("CFLAGS+= -Wall -Werror -o0 -g -Ono-inline __packed  -I inc\n", text);
+            StringAssert.Contains("CFLAGS+= -Wall -Werror -O0 -g -Ono-inline __packed  -I inc -I sdk\n", text);
             StringAssert.Contains("LDFLAGS+= -libpath lib\nLIBS+=-lutil\n", text);
-            StringAssert.Contains("MAIN_CODE= \\\n\t./src/main.c\nLIB= \\\n\tcalc.c \\\n\tmissing.c\nHEADER_FILES= \\\n\t./inc/calc.h\n", text);
-            StringAssert.Contains("SRCS=$(MAIN_CODE) $(LIB) $(HEADER_FILES) \n", text);
+            StringAssert.Contains("MAIN_CODE= \\\n\t./src/main.c\nLIB= \\\n\tcalc.c \\\n\tmissing.c\nRESOURCE_FILES=\nHEADER_FILES= \\\n\t./inc/calc.h\n", text);
+            StringAssert.Contains("SRCS=$(MAIN_CODE) $(LIB) $(RESOURCE_FILES) $(HEADER_FILES) \n", text);
             CollectionAssert.AreEqual(new string[] { dir + "/src/main.c", dir + "/calc.c" }, vcproj.SrcFileList);
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections;
+using System.Drawing;
 using System.IO;
 using System.Reflection;
 using System.Windows.Forms;
@@ -61,6 +62,25 @@ namespace Tests
             CollectionAssert.AreEqual(expected, Control<ListBox>(options, "pathList").Items);
         }
 
+        /// <summary>Answers OK to each modal dialog or message box that opens while the timer runs.</summary>
+        static Timer AnswerDialogs()
+        {
+            Timer timer = new Timer();
+            timer.Interval = 100;
+            timer.Tick += delegate
+            {
+                foreach (Form form in new ArrayList(Application.OpenForms))
+                {
+                    if (form.Modal)
+                    {
+                        form.DialogResult = DialogResult.OK;
+                    }
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
         string[] Values(string element)
         {
             ArrayList values = new ArrayList();
@@ -95,6 +115,52 @@ namespace Tests
             Assert.IsTrue(options.ThumbEnable);
             Assert.AreEqual("arm-none-eabi-gcc -Os -mthumb", options.GCCCompiler);
             Assert.AreEqual("", options.OutputPath);
+        }
+
+        [Test]
+        public void AdvanceInThumbModeKeepsThePlainCompiler()
+        {
+            File.WriteAllText(Path.Combine(dir, "optioncfg.xml"), "<?xml version=\"1.0\"?>\n<packageinfo>\n  <advanceoption>\n    <gcccompiler>gcc-plain</gcccompiler>\n"
+                + "    <gcctcccompiler>gcc-thumb</gcctcccompiler>\n    <thumbenbale>TRUE</thumbenbale>\n  </advanceoption>\n</packageinfo>\n");
+            Options options = Open();
+            Control<TabControl>(options, "tbCtlOptions").SelectedIndex = 0;
+            using (AnswerDialogs())
+            {
+                Click(options, "btnAdvance");
+            }
+            Control<TabControl>(options, "tbCtlOptions").SelectedIndex = 1;
+            Click(options, "button1");
+
+            CollectionAssert.AreEqual(new string[] { "gcc-plain" }, Values("gcccompiler"));
+            CollectionAssert.AreEqual(new string[] { "gcc-thumb" }, Values("gcctcccompiler"));
+        }
+
+        [Test]
+        public void WithoutConfigTheDialogOpensAndClosesAfterItsMessages()
+        {
+            File.Delete(config);
+            using (AnswerDialogs())
+            {
+                Options options = Open();
+                CollectionAssert.AreEqual(new string[] { "ADS1.2", "RVCT3.1", "GCC" }, Control<ComboBox>(options, "cbxCompiler").Items);
+                Click(options, "button1");
+                Assert.IsTrue(options.IsDisposed);
+            }
+            Assert.IsFalse(File.Exists(Path.Combine(dir, "optioncfg.xml")));
+        }
+
+        [Test]
+        public void BitmapFormTakesTheShapeOfItsBitmap()
+        {
+            Bitmap bitmap = new Bitmap(20, 10);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                graphics.FillRectangle(Brushes.Red, 5, 2, 10, 6);
+            }
+            Form form = new Form();
+            BitmapForm.CreateControlRegion(form, bitmap);
+            Assert.IsTrue(form.Region.IsVisible(6, 3));
+            Assert.IsFalse(form.Region.IsVisible(1, 1));
         }
 
         [Test]

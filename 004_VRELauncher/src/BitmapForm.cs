@@ -44,14 +44,19 @@ namespace VRELauncher
                 _broderHeight = bitmap.Height - parent.Size.Height;
                 _FormUpHeight = parent.Size.Height;
                 
-                CalculateControlGraphicsPath(bitmap);
+                using (GraphicsPath graphicsPath = CalculateControlGraphicsPath(bitmap))
+                {
+                    parent.Region = new Region(graphicsPath);
+                }
             }
             else if (control is Panel)
             {
                 Panel panel = (Panel)control;
                 panel.BackgroundImage = bitmap;
-                GraphicsPath graphicsPath = CalculateControlGraphicsPath(bitmap);
-                panel.Region = new Region(graphicsPath);
+                using (GraphicsPath graphicsPath = CalculateControlGraphicsPath(bitmap))
+                {
+                    panel.Region = new Region(graphicsPath);
+                }
             }
         }
         

@@ -66,7 +66,8 @@ namespace VRELauncher
         /// <summary>
         /// Loads the children of parent and one level below them, so each visible child already
         /// shows whether it can expand. Nodes that already have children are not read again. An
-        /// exception, such as an unreadable folder, stops loading and keeps the nodes added so far.
+        /// unreadable child shows no children, and its siblings still load; an unreadable parent
+        /// stops loading and keeps the nodes added so far.
         /// </summary>
         private void GetSubDirs(TreeNode parent)
         {
@@ -88,12 +89,19 @@ namespace VRELauncher
                 {
                     if (node.Nodes.Count == 0)
                     {
-                        DirectoryInfo fold = new DirectoryInfo(fixPath(node));
-                        DirectoryInfo[] foldels = fold.GetDirectories();
-                        foreach (DirectoryInfo dir in foldels)
+                        try
                         {
-                            TreeNode subnod = new TreeNode(dir.Name);
-                            node.Nodes.Add(subnod);
+                            DirectoryInfo fold = new DirectoryInfo(fixPath(node));
+                            DirectoryInfo[] foldels = fold.GetDirectories();
+                            foreach (DirectoryInfo dir in foldels)
+                            {
+                                TreeNode subnod = new TreeNode(dir.Name);
+                                node.Nodes.Add(subnod);
+                            }
+                        }
+                        catch (Exception error)
+                        {
+                            error.ToString();
                         }
                     }
                 }

@@ -37,10 +37,11 @@ namespace VRELauncher
 			if (e.Index < 0)
 			{
 				sf.Alignment = StringAlignment.Near;
-				e.Graphics.DrawString(this.Text,e.Font, new SolidBrush(e.ForeColor),
-					new RectangleF(e.Bounds.X,e.Bounds.Y,
-									e.Bounds.Width,
-									e.Bounds.Height),sf);
+				using (SolidBrush brush = new SolidBrush(e.ForeColor))
+					e.Graphics.DrawString(this.Text,e.Font, brush,
+						new RectangleF(e.Bounds.X,e.Bounds.Y,
+										e.Bounds.Width,
+										e.Bounds.Height),sf);
  
 			}
 			else
@@ -75,18 +76,24 @@ namespace VRELauncher
 		
 						sf.Alignment = StringAlignment.Near;
 
-						e.Graphics.DrawString(item.Text,font ,new SolidBrush(forcolor),
-							new RectangleF(e.Bounds.X+width+x,e.Bounds.Y,e.Bounds.Width - width - x,e.Bounds.Height),sf);
+						using (SolidBrush brush = new SolidBrush(forcolor))
+							e.Graphics.DrawString(item.Text,font ,brush,
+								new RectangleF(e.Bounds.X+width+x,e.Bounds.Y,e.Bounds.Width - width - x,e.Bounds.Height),sf);
           
 						e.Graphics.DrawImage(bitmap, new Rectangle(e.Bounds.X+x,e.Bounds.Y,width,height));
+						bitmap.Dispose();
 					}
 					else
 					{
 						sf.Alignment = StringAlignment.Near;
-						e.Graphics.DrawString(item.Text,font ,new SolidBrush(forcolor),
-							new RectangleF(e.Bounds.X,e.Bounds.Y,
-							e.Bounds.Width,e.Bounds.Height),sf);
+						using (SolidBrush brush = new SolidBrush(forcolor))
+							e.Graphics.DrawString(item.Text,font ,brush,
+								new RectangleF(e.Bounds.X,e.Bounds.Y,
+								e.Bounds.Width,e.Bounds.Height),sf);
 					}
+					// Only the bold font was made for this draw.
+					if (item.Bold)
+						font.Dispose();
 				}
  
     

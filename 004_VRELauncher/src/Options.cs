@@ -814,7 +814,7 @@ namespace VRELauncher
         {
           get
           {
-            return this._gcctcccompiler;
+            return this._gcclinker;
           }
         }
 
@@ -1111,8 +1111,10 @@ namespace VRELauncher
         private void InitCompilerPage()
         {
 
-            int iMreType = Convert.ToInt32(this.GetOutputType());
-            int iMreVersion = Convert.ToInt32(this.GetMREVersion());
+            // Without config.xml both are "", read as 0.
+            int iMreType, iMreVersion;
+            int.TryParse(this.GetOutputType(), out iMreType);
+            int.TryParse(this.GetMREVersion(), out iMreVersion);
 
             // Falls back to ADS when the list is empty or the stored type is larger than the item
             // count.
@@ -1516,9 +1518,9 @@ namespace VRELauncher
                 _rvctlinker = advspecify.RvctLinker;
 
                 _gcccpu = advspecify.GCCCpu;
-                _gcccompiler = advspecify.GCCCompiler;
                 _gcclinker = advspecify.GCCLinker;
 
+                // The compilers go back to the set the dialog was given, thumb or plain.
                 if (this._bthumbcommd)
                 {
                     _adstcccompiler = advspecify.AdsCompiler;
@@ -1955,7 +1957,8 @@ namespace VRELauncher
             // indexes 0 and 1 and need no shift.
             int nSet = cbxCompiler.SelectedIndex;
             int oldSet = -1;
-            int ioutType = Convert.ToInt32(GetOutputType());
+            int ioutType;
+            int.TryParse(GetOutputType(), out ioutType);
             if (ioutType == 2)//vso
             {
                 nSet++;

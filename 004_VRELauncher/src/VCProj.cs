@@ -135,7 +135,7 @@ namespace VRELauncher
             // Each setting appends " " plus its value even when the value is empty, so the result
             // starts with a space and may hold runs of spaces. Example: level 3, no warn-as-error,
             // optimization off, debug on, inline any suitable, default alignment and no include
-            // dirs give " -W  -o0 -g -Oinline  ".
+            // dirs give " -W  -O0 -g -Oinline  ".
             flags = flags + " " + value;
             //WarningAsErrors
             value = (tool.WarnAsError == true) ? "-Werror" : "";
@@ -145,13 +145,16 @@ namespace VRELauncher
             switch (opt)
             {
                 case optimizeOption.optimizeDisabled:
-                    value = "-o0";
+                    value = "-O0";
                     break;
                 case optimizeOption.optimizeMinSpace:
-                    value = "-os";
+                    value = "-Os";
                     break;
                 case optimizeOption.optimizeMaxSpeed:
-                    value = "-o2";
+                    value = "-O2";
+                    break;
+                default:
+                    value = "";
                     break;
             }
             flags = flags + " " + value;
@@ -166,6 +169,9 @@ namespace VRELauncher
                 case debugOption.debugEnabled:
                 case debugOption.debugEditAndContinue:
                     value = "-g";
+                    break;
+                default:
+                    value = "";
                     break;
             }
             flags = flags + " " + value;
@@ -201,8 +207,8 @@ namespace VRELauncher
             _additionalInclude = value;
             if (value != null)
             {
-                // "inc,../sdk" becomes " -I inc -I ../sdk". Only commas separate entries here.
-                value = value.Replace(",", " -I ");
+                // "inc,../sdk" and "inc;../sdk" become " -I inc -I ../sdk".
+                value = value.Replace(",", " -I ").Replace(";", " -I ");
                 value = " -I " + value;
             }
             else
@@ -301,10 +307,12 @@ namespace VRELauncher
                 // "Source Files" becomes the variable SOURCE_FILES.
                 string name = filter.Name.Replace(" ", "_");
                 name = name.ToUpper();
-                writeString = String.Format("{0}= \\", name);
+                IVCCollection filecol = (IVCCollection)filter.Files;
+                // A filter with no files gets no line continuation, so make does not join the
+                // next line to it.
+                writeString = String.Format(filecol.Count > 0 ? "{0}= \\" : "{0}=", name);
                 _makefile.WriteComment(writeString);
                 _srcGroup = _srcGroup + "$(" + name + ") ";
-                IVCCollection filecol = (IVCCollection)filter.Files;
                 int i = 0;
                 foreach (VCFile tempFile in filecol)
                 {
