@@ -56,11 +56,11 @@ namespace Tests
         }
 
         /// <summary>Sets the toolchain that Options keeps, then runs the launcher on the project.</summary>
-        string Launch(ARMCompiler compiler, string arguments)
+        string Launch(ARMCompiler compiler, string arguments, int exitCode = 0)
         {
             Run.SetCompiler((int)compiler);
             string output;
-            Assert.AreEqual(0, Run.Exe("VRELauncher.exe", arguments, out output));
+            Assert.AreEqual(exitCode, Run.Exe("VRELauncher.exe", arguments, out output));
             return output;
         }
 
@@ -100,10 +100,11 @@ namespace Tests
         [Test]
         public void ArgumentErrorsBuildNothing()
         {
-            StringAssert.Contains("Exname not specify!", Launch(ARMCompiler.GCC, "-i " + project));
+            // -1 leaves the process as 255.
+            StringAssert.Contains("Exname not specify!", Launch(ARMCompiler.GCC, "-i " + project, 255));
             File.Move(project, project + ".txt");
-            StringAssert.Contains("Input project file is not *.vcproj file!", Launch(ARMCompiler.GCC, "-i " + project + ".txt -exname W12.21"));
-            StringAssert.Contains("The project file [" + project + "] is not exist.", Launch(ARMCompiler.GCC, "-i " + project + " -exname W12.21"));
+            StringAssert.Contains("Input project file is not *.vcproj file!", Launch(ARMCompiler.GCC, "-i " + project + ".txt -exname W12.21", 255));
+            StringAssert.Contains("The project file [" + project + "] is not exist.", Launch(ARMCompiler.GCC, "-i " + project + " -exname W12.21", 255));
             Assert.IsFalse(Directory.Exists(Path.Combine(dir, "arm")));
         }
 

@@ -104,8 +104,8 @@ namespace VRELauncher
                 vcprojpath = Path.GetFullPath(vcprojpathinput);
                 Console.WriteLine(vcprojpath);
 
-                // The extension comparison is case-sensitive, so "X.VCPROJ" is rejected.
-                if (Path.GetExtension(Path.GetFileName(vcprojpath)) != ".vcproj")
+                // The extension comparison ignores case, so "X.VCPROJ" is taken too.
+                if (Path.GetExtension(Path.GetFileName(vcprojpath)).ToLower() != ".vcproj")
                 {
                     error = true;
                     Console.WriteLine("Build MRE Application");
@@ -131,8 +131,7 @@ namespace VRELauncher
                     error = true;
                 }
 
-                // On an argument error nothing is built, yet Main still returns 0 because only an
-                // exception yields -1.
+                // On an argument error nothing is built and Main returns -1.
                 if (!error)
                 {
                     bool ret;
@@ -144,22 +143,27 @@ namespace VRELauncher
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
                         MainForm frmEditor = new MainForm(args);
-                        // The mutex is released before the build starts, so the single-instance
-                        // guard covers only form construction.
-                        appHasRun.ReleaseMutex();
                         frmEditor.openfile(vcprojpath, exnameinput, Bbuildall,boptUpdate,configInput);
                         frmEditor.build();
+                        // The mutex is released once the build is over, so the single-instance
+                        // guard covers the whole build.
+                        appHasRun.ReleaseMutex();
                     }
                     else
                     {
-                        // A second instance only shows this warning and still falls through to
-                        // print "Done" and return 0.
+                        // A second instance only shows this warning and exits with -1, building
+                        // nothing.
                         MessageBox.Show(null, "There is already an application running, please close it before run a new one.\n\nThe application is exiting...", Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
                         Application.Exit();
+                        return -1;
                     }
 
                     System.Diagnostics.Trace.WriteLine("log file path:");
                     Console.WriteLine("Done");
+                }
+                else
+                {
+                    return -1;
                 }
 
             }
