@@ -30,12 +30,10 @@ namespace VRELauncher
             try
             {
                 bool error = false;
-                bool Bbuildall = false;
+                bool buildAll = false;
 
                 string vcprojpathinput = String.Empty;
-                string vcprojpath = String.Empty;
                 string exnameinput = String.Empty;
-                string exname = String.Empty;
 
                 string configInput = String.Empty;
                 bool boptUpdate=false;
@@ -45,7 +43,7 @@ namespace VRELauncher
                 {
                     if (args[i] == "-all")
                     {
-                        Bbuildall = true;
+                        buildAll = true;
                     }
                     else if (args[i] == "-config")
                     {
@@ -101,7 +99,7 @@ namespace VRELauncher
             
                 // GetFullPath runs even when an earlier check has already failed; an empty or
                 // malformed path throws here and ends in the -1 exit.
-                vcprojpath = Path.GetFullPath(vcprojpathinput);
+                string vcprojpath = Path.GetFullPath(vcprojpathinput);
                 Console.WriteLine(vcprojpath);
 
                 // The extension comparison ignores case, so "X.VCPROJ" is taken too.
@@ -126,8 +124,7 @@ namespace VRELauncher
                 {
                     Console.WriteLine("Build MRE Application");
                     Console.WriteLine("Command error");
-                    string strError = "The project file [" + vcprojpath + "] is not exist.";
-                    Console.WriteLine(strError);
+                    Console.WriteLine("The project file [" + vcprojpath + "] is not exist.");
                     error = true;
                 }
 
@@ -143,7 +140,7 @@ namespace VRELauncher
                         Application.EnableVisualStyles();
                         Application.SetCompatibleTextRenderingDefault(false);
                         MainForm frmEditor = new MainForm(args);
-                        frmEditor.openfile(vcprojpath, exnameinput, Bbuildall,boptUpdate,configInput);
+                        frmEditor.openfile(vcprojpath, exnameinput, buildAll,boptUpdate,configInput);
                         frmEditor.build();
                         // The mutex is released once the build is over, so the single-instance
                         // guard covers the whole build.
@@ -167,7 +164,7 @@ namespace VRELauncher
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 return -1;
             }
@@ -233,22 +230,22 @@ namespace VRELauncher
         public void ParserConfigurations(XmlNode node)
         {
             XmlNodeList childNodes = node.ChildNodes;
-            foreach (XmlNode node2 in childNodes)
+            foreach (XmlNode child in childNodes)
             {
-                ParserConfiguration(node2);
+                ParserConfiguration(child);
             }
         }
         public void ParserConfiguration(XmlNode node)
         {
             XmlNodeList childNodes = node.ChildNodes;
-            foreach (XmlNode node2 in childNodes)
+            foreach (XmlNode child in childNodes)
             {
                 // The cast throws if a configuration has a non-element child such as a comment or
                 // whitespace node.
-                XmlElement xe1 = (XmlElement)node2; //将子节点类型转换为XmlElement类型；
-                if (xe1.Name == "DebugSettings")
+                XmlElement element = (XmlElement)child; //将子节点类型转换为XmlElement类型；
+                if (element.Name == "DebugSettings")
                 {
-                    xe1.SetAttribute("Command", _dir);
+                    element.SetAttribute("Command", _dir);
                 }
             }
         }
