@@ -832,9 +832,7 @@ namespace VRELauncher
 
             if (regOpr.IsRegitemExist("compiler") && regOpr.IsRegKeyExist("compiler"))
             {
-                string typeValue = regOpr.GetRegitemValue("compiler");
-                int comType = Convert.ToInt32(typeValue);
-                _compilerType = comType;
+                _compilerType = Convert.ToInt32(regOpr.GetRegitemValue("compiler"));
                 // Valid values are 0 for ADS, 1 for RVCT and 2 for GCC; 3 or more falls back to 0.
                 // A non-numeric value makes Convert.ToInt32 throw.
                 if (_compilerType >= 3)
@@ -943,8 +941,7 @@ namespace VRELauncher
                 //read and parser
                 while (reader.Read())
                 {
-                    XmlNodeType nType = reader.NodeType;
-                    if (nType == XmlNodeType.Element)
+                    if (reader.NodeType == XmlNodeType.Element)
                     {
                         string itemName = reader.Name;
                         // Moves to the node after the start tag and takes its Value as the
@@ -1008,9 +1005,7 @@ namespace VRELauncher
                                 // as stored in the file.
                                 if (!_includePath.Contains(reader.Value))
                                 {
-                                    string curvalue = reader.Value;
-                                    string abslutepath = Path.GetDirectoryName(_projConfig);
-                                    _includePath.Add(curvalue);
+                                    _includePath.Add(reader.Value);
                                 }
                                 break;
                             case "OutputPath":
@@ -1019,9 +1014,7 @@ namespace VRELauncher
                             case "librarypath":
                                 if (!_libPath.Contains(reader.Value))
                                 {
-                                    string curvalue = reader.Value;
-                                    string abslutepath = Path.GetDirectoryName(_projConfig);
-                                    _libPath.Add(curvalue);
+                                    _libPath.Add(reader.Value);
                                 }
                                 break;
                             // The tag is spelled "thumbenbale" both here and where
@@ -1188,8 +1181,7 @@ namespace VRELauncher
             // which fills the list as well.
             if (regOpr.IsRegitemExist("directory"))
             {
-                string strIndex = regOpr.GetRegitemValue("directory");
-                cbxInclude.SelectedIndex = Convert.ToInt32(strIndex);
+                cbxInclude.SelectedIndex = Convert.ToInt32(regOpr.GetRegitemValue("directory"));
             }
             else
             {
@@ -1251,8 +1243,7 @@ namespace VRELauncher
 
             while (reader.Read())
             {
-                XmlNodeType nType = reader.NodeType;
-                if (nType == XmlNodeType.Element && reader.Name == "type")
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == "type")
                 {
                     reader.Read();
                     strType = reader.Value;
@@ -1280,8 +1271,7 @@ namespace VRELauncher
 
             while (reader.Read())
             {
-                XmlNodeType nType = reader.NodeType;
-                if (nType == XmlNodeType.Element && reader.Name == "venus")
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == "venus")
                 {
 
                     if (reader.Value == "checked")
@@ -1345,8 +1335,7 @@ namespace VRELauncher
 
             while (reader.Read())
             {
-                XmlNodeType nType = reader.NodeType;
-                if (nType == XmlNodeType.Element && reader.Name == "mreversion")
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == "mreversion")
                 {
                     reader.Read();
                     strVersion = reader.Value;
@@ -1378,8 +1367,7 @@ namespace VRELauncher
 
             while (reader.Read())
             {
-                XmlNodeType nType = reader.NodeType;
-                if (nType == XmlNodeType.Element && reader.Name == "venus")
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == "venus")
                 {
                     reader.Read();
                     if (reader.Value == "checked")
@@ -1544,8 +1532,7 @@ namespace VRELauncher
             this.textOneItem.Clear();
 
             FolderSel f = new FolderSel();
-            DialogResult d = f.ShowDialog();
-            if (d == DialogResult.OK)
+            if (f.ShowDialog() == DialogResult.OK)
             {
                 if (f.FullPath != null)
                 {
@@ -1591,8 +1578,7 @@ namespace VRELauncher
         /// </summary>
         private void tbCtlOptions_SelectedIndexChanged(object sender, System.EventArgs e)
         {
-            int nSel = tbCtlOptions.SelectedIndex;
-            switch (nSel)
+            switch (tbCtlOptions.SelectedIndex)
             {
                 case 0:
                     InitCompilerPage();
@@ -1703,7 +1689,6 @@ namespace VRELauncher
             this.textOneItem.Clear();
 
             int nIndex = pathList.SelectedIndex;
-            int nCount = pathList.Items.Count;
 
             // Covers both the first row and no selection (-1).
             if (nIndex <= 0)
@@ -1798,7 +1783,7 @@ namespace VRELauncher
                 xmlop.WriteElementString("gcctcccompiler", this._gcctcccompiler);
                 xmlop.WriteElementString("gcclinker", this._gcclinker);
                 xmlop.WriteElementString("select", this._selectindex.ToString());
-                xmlop.WriteElementString("OutputPath", this._outputpath.ToString());
+                xmlop.WriteElementString("OutputPath", this._outputpath);
 
                 if (this._bthumbcommd)
                 {
@@ -1812,7 +1797,6 @@ namespace VRELauncher
                 xmlop.WriteStartElement("option");
 
                 string curValue = string.Empty;
-                string cfgName = _projConfig;
                 foreach (string value in this._includePath)
                 {
                     curValue = value;
@@ -1821,7 +1805,7 @@ namespace VRELauncher
                     // as they stand.
                     if (value.Contains(":"))
                     {
-                        Util.GetRelativePath(cfgName, ref curValue);
+                        Util.GetRelativePath(_projConfig, ref curValue);
                     }
                     xmlop.WriteElementString("includepath", curValue);
                 }
@@ -1832,7 +1816,7 @@ namespace VRELauncher
                     curValue = value;
                     if (value.Contains(":"))
                     {
-                        Util.GetRelativePath(cfgName, ref curValue);
+                        Util.GetRelativePath(_projConfig, ref curValue);
                     }
                     xmlop.WriteElementString("librarypath", curValue);
                 }
@@ -1920,13 +1904,12 @@ namespace VRELauncher
                 // reordered entries replace the old set instead of merging with it.
                 xmlop.DeleteElement("option");
                 string curValue = string.Empty;
-                string cfgName = _projConfig;
                 foreach (string value in this._includePath)
                 {
                     curValue = value;
                     if (value.Contains(":"))
                     {
-                        Util.GetRelativePath(cfgName, ref curValue);
+                        Util.GetRelativePath(_projConfig, ref curValue);
                     }
                     xmlop.AddElement("includepath", curValue, "option", "includepath");
                 }
@@ -1937,7 +1920,7 @@ namespace VRELauncher
                     curValue = value;
                     if (value.Contains(":"))
                     {
-                        Util.GetRelativePath(cfgName, ref curValue);
+                        Util.GetRelativePath(_projConfig, ref curValue);
                     }
                     xmlop.AddElement("librarypath", curValue, "option", "librarypath");
                 }
@@ -2023,8 +2006,7 @@ namespace VRELauncher
             this.buttonUpdate.Text = "Add";
             this.textOneItem.Clear();
 
-            int iSel = pathList.SelectedIndex;
-            if (iSel != -1)
+            if (pathList.SelectedIndex != -1)
             {
                 EnableButton(true);
             }
@@ -2047,8 +2029,7 @@ namespace VRELauncher
         private void ButtonOutPath_Click(object sender, EventArgs e)
         {
             FolderSel f = new FolderSel();
-            DialogResult d = f.ShowDialog();
-            if (d == DialogResult.OK)
+            if (f.ShowDialog() == DialogResult.OK)
             {
                 if (f.FullPath != null)
                 {
@@ -2103,9 +2084,6 @@ namespace VRELauncher
 
         private  void Update(object sender, System.EventArgs e)
         {
-            string abspath = string.Empty;
-            string relativepath = string.Empty;
-
             string projdir = Path.GetDirectoryName(this._projConfig);
             // Path.GetFullPath resolves a relative entry against the process current directory, so
             // that directory is set to the project folder first. The change stays in effect for
@@ -2114,14 +2092,14 @@ namespace VRELauncher
 
             // The text is stored as typed. abspath serves only the existence check, so relative
             // entries stay relative to the project folder.
-            relativepath = this.textOneItem.Text.ToString();
+            string relativepath = this.textOneItem.Text;
 
             if (relativepath.Length < 1)
             {
                 MessageBox.Show("Please input valid directory.");
                 return;
             }
-            abspath = Path.GetFullPath(relativepath);
+            string abspath = Path.GetFullPath(relativepath);
             if (!Directory.Exists(abspath))
             {
                 MessageBox.Show("Please input valid directory.");
@@ -2170,8 +2148,7 @@ namespace VRELauncher
             int iSel = pathList.SelectedIndex;
             if (iSel != -1)
             {
-                string itemStr = pathList.Items[iSel].ToString();
-                this.textOneItem.Text = itemStr;
+                this.textOneItem.Text = pathList.Items[iSel].ToString();
                 EnableButton(true);
             }
             else
