@@ -319,7 +319,7 @@ namespace VRELauncher
             this.buttonUpdate.TabIndex = 9;
             this.buttonUpdate.Text = "Add";
             this.buttonUpdate.UseVisualStyleBackColor = true;
-            this.buttonUpdate.Click += new System.EventHandler(this.Update);
+            this.buttonUpdate.Click += new System.EventHandler(this.buttonUpdate_Click);
             // 
             // button2
             // 
@@ -1128,7 +1128,7 @@ namespace VRELauncher
             bool bchecked = this.GetVenusType();
             // Removing items shifts indexes, so the branches that trim the list select by text.
             // Only the untrimmed VXP and library cases use _compilerType as an index.
-            if (iMreType == 0 && bchecked != false)
+            if (iMreType == 0 && bchecked)
             {
                 cbxCompiler.Items.Remove("GCC");
                 // GCC is not offered in this VPI case, so a stored GCC choice (2) selects ADS.
@@ -1969,19 +1969,19 @@ namespace VRELauncher
         {
             bool bSetMake = checkExport.Checked;
             RegOperate regOpr = new RegOperate();
-            string bMakeValue = regOpr.GetRegitemValue("makefile");
+            string makeValue = regOpr.GetRegitemValue("makefile");
             // Only the checked-to-unchecked and unchecked-to-checked changes are written; any
             // other stored value is left as it is.
-            if (bMakeValue.Equals("checked"))
+            if (makeValue.Equals("checked"))
             {
-                if (bSetMake == false)
+                if (!bSetMake)
                 {
                     regOpr.SetRegitemValue("makefile", "unchecked", RegistryValueKind.String);
                 }
             }
-            if (bMakeValue.Equals("unchecked"))
+            if (makeValue.Equals("unchecked"))
             {
-                if (bSetMake == true)
+                if (bSetMake)
                 {
                     regOpr.SetRegitemValue("makefile", "checked", RegistryValueKind.String);
                 }
@@ -2082,7 +2082,7 @@ namespace VRELauncher
             Close();
         }
 
-        private  void Update(object sender, System.EventArgs e)
+        private void buttonUpdate_Click(object sender, System.EventArgs e)
         {
             string projdir = Path.GetDirectoryName(this._projConfig);
             // Path.GetFullPath resolves a relative entry against the process current directory, so
