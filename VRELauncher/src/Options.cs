@@ -837,13 +837,13 @@ namespace VRELauncher
                 // A non-numeric value makes Convert.ToInt32 throw.
                 if (_compilerType >= 3)
                 {
-                    _compilerType = 0; //ads
+                    _compilerType = (int)ARMCompiler.ADS12;
                 }
             }
             else
             {
                 // First run: defaults to ADS and creates the value so later reads find it.
-                _compilerType = 0;
+                _compilerType = (int)ARMCompiler.ADS12;
                 regOpr.CreateRegItem("SOFTWARE\\MRE\\compiler");
                 regOpr.SetRegitemValue("compiler", _compilerType, RegistryValueKind.DWord);
             }
@@ -1128,34 +1128,34 @@ namespace VRELauncher
             bool bchecked = this.GetVenusType();
             // Removing items shifts indexes, so the branches that trim the list select by text.
             // Only the untrimmed VXP and library cases use _compilerType as an index.
-            if (iMreType == 0 && bchecked)
+            if (iMreType == (int)TargetType.VXP && bchecked)
             {
                 cbxCompiler.Items.Remove("GCC");
                 // GCC is not offered in this VPI case, so a stored GCC choice (2) selects ADS.
-                if (this._compilerType == 2 || this._compilerType == 0)//ADS
+                if (this._compilerType == (int)ARMCompiler.GCC || this._compilerType == (int)ARMCompiler.ADS12)
                 {
                     cbxCompiler.SelectedItem = "ADS1.2";
                 }
-                else//RVCT
+                else
                 {
                     cbxCompiler.SelectedItem = "RVCT3.1";
                 }
             }
-            else if (iMreType == 0)//VXP
+            else if (iMreType == (int)TargetType.VXP)
             {
                 cbxCompiler.SelectedIndex = this._compilerType;
             }
-            else if (iMreType == 1)//VSM
+            else if (iMreType == (int)TargetType.VSM)
             {
                 cbxCompiler.Items.Remove("RVCT3.1");
                 cbxCompiler.Items.Remove("GCC");
                 cbxCompiler.SelectedItem = "ADS1.2";
             }
-            else if (iMreType == 2)//VSO
+            else if (iMreType == (int)TargetType.VSO)
             {
                 cbxCompiler.Items.Remove("ADS1.2");
                 // VSO offers no ADS, so any stored type other than GCC, including 0, selects RVCT.
-                if (this._compilerType != 2)
+                if (this._compilerType != (int)ARMCompiler.GCC)
                 {
                     cbxCompiler.SelectedItem = "RVCT3.1";
                 }
@@ -1164,7 +1164,7 @@ namespace VRELauncher
                     cbxCompiler.SelectedItem = "GCC";
                 }
             }
-            else if (iMreType == 3)
+            else if (iMreType == (int)TargetType.LIB)
             {
                 cbxCompiler.SelectedIndex = this._compilerType;
             }
@@ -1599,15 +1599,15 @@ namespace VRELauncher
             string sel = cbxCompiler.SelectedItem.ToString();
             if (sel == "ADS1.2")
             {
-                _compilerType = 0;
+                _compilerType = (int)ARMCompiler.ADS12;
             }
             else if (sel == "RVCT3.1")
             {
-                _compilerType = 1;
+                _compilerType = (int)ARMCompiler.RVCT31;
             }
             else if (sel == "GCC")
             {
-                _compilerType = 2;
+                _compilerType = (int)ARMCompiler.GCC;
             }
         }
 
@@ -1942,7 +1942,7 @@ namespace VRELauncher
             int oldSet = -1;
             int ioutType;
             int.TryParse(GetOutputType(), out ioutType);
-            if (ioutType == 2)//vso
+            if (ioutType == (int)TargetType.VSO)
             {
                 nSet++;
             }
