@@ -324,7 +324,6 @@ namespace DllPackage
                 if (reader.NodeType == XmlNodeType.Element)
                 {
                     string name = reader.Name;
-                    string tmp = string.Empty;
 
                     // Moves to the element's text node so that reader.Value holds the content. An
                     // empty element keeps its own empty Value, so the node after it is not consumed.
@@ -338,21 +337,19 @@ namespace DllPackage
                                 _developer = reader.Value;
                                 // Surrounding whitespace is not counted in the cap below.
                                 _developer = _developer.Trim();
-                                tmp = _developer;
 
                                 // Caps the developer at 20 characters; longer text is cut without
                                 // warning.
-                                if (tmp.Length > 20)
-                                    _developer = tmp.Substring(0, 20);
+                                if (_developer.Length > 20)
+                                    _developer = _developer.Substring(0, 20);
                             }
                             break;
                         case "appversion":
                             {
                                 _appVersion = reader.Value;
                                 _appVersion = _appVersion.Trim();
-                                tmp = _appVersion;
-                                if (tmp.Length > 20)
-                                    _appVersion = tmp.Substring(0, 20);
+                                if (_appVersion.Length > 20)
+                                    _appVersion = _appVersion.Substring(0, 20);
                             }
                             break;
                         case "APPID":
@@ -492,11 +489,10 @@ namespace DllPackage
                             {
                                 _englishName = reader.Value;
                                 _englishName = _englishName.Trim();
-                                tmp = _englishName;
                                 // Display names are capped at 25 characters, e.g. a 30-character
                                 // name keeps its first 25.
-                                if (tmp.Length > 25)
-                                    _englishName = tmp.Substring(0, 25);
+                                if (_englishName.Length > 25)
+                                    _englishName = _englishName.Substring(0, 25);
                             }
                             break;
                         case "chinese":
@@ -513,10 +509,8 @@ namespace DllPackage
 
                                 _chineseName = _chineseName.Trim();
 
-                                tmp = _chineseName;
-
-                                if (tmp.Length > 25)
-                                    _chineseName = tmp.Substring(0, 25);
+                                if (_chineseName.Length > 25)
+                                    _chineseName = _chineseName.Substring(0, 25);
                             }
                             break;
                         case "cht":
@@ -532,12 +526,9 @@ namespace DllPackage
 
 
                                 _chtName = _chtName.Trim();
-                                _chtName = _chtName.Trim();
 
-                                tmp = _chtName;
-
-                                if (tmp.Length > 25)
-                                    _chtName = tmp.Substring(0, 25);
+                                if (_chtName.Length > 25)
+                                    _chtName = _chtName.Substring(0, 25);
                             }
                             break;
                         case "iconName":

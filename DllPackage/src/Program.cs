@@ -157,9 +157,8 @@ namespace DllPackage
 
 
                 // pack resource
-                string packer;
                 string flag = "";
-                packer = "\"" + ExePath + "ResEditor\\CmdShell.exe\"";
+                string packer = "\"" + ExePath + "ResEditor\\CmdShell.exe\"";
                 string pkg_res_file = "";
                 bool bresexport = false;
                 // Version 20 and above pack resources with the resource editor into a .pkd beside
@@ -231,7 +230,6 @@ namespace DllPackage
                 }
                 // pack dll
                 string PackDigist;
-                flag = "";
                 // Version 10 uses its own PackDigist in the MRE10Tools folder. ExePath already
                 // ends in a backslash, so the path gets a doubled one, which Windows accepts.
                 if (packInfo.VREVersion == 10)
