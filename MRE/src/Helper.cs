@@ -71,7 +71,7 @@ namespace MRE
 		{
 			Command cmd=null;
 			Commands2 cmds2 = (Commands2)_application.Commands;
-			object[] Contexts  = new object[0];		
+			object[] contexts = new object[0];
 			try
 			{
 				// Item throws when the command does not exist yet; the exception is swallowed so
@@ -98,7 +98,7 @@ namespace MRE
 							toolTip, 
 							useMsoButton, 
 							iconIdx, 
-							ref Contexts, 
+							ref contexts, 
 							(int)vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported, 
 							64, 
 							vsCommandControlType.vsCommandControlTypeDropDownCombo);
@@ -111,20 +111,20 @@ namespace MRE
 							toolTip, 
 							useMsoButton, 
 							iconIdx, 
-							ref Contexts, 
+							ref contexts, 
 							(int)vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported, 
 							(int)vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported, 
 							vsCommandControlType.vsCommandControlTypeButton);
 						break;
 						
-					case ButtonType. SPLITDOWN_BUTTON:
+					case ButtonType.SPLITDOWN_BUTTON:
 						cmd = cmds2.AddNamedCommand2(_addin, 
 							cmdName, 
 							buttonText, 
 							toolTip, 
 							useMsoButton, 
 							iconIdx, 
-							ref Contexts, 
+							ref contexts, 
 							(int)vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported, 
 							(int)vsCommandStatus.vsCommandStatusEnabled + (int)vsCommandStatus.vsCommandStatusSupported, 
 							vsCommandControlType.vsCommandControlTypeSplitDropDown);
@@ -154,23 +154,21 @@ namespace MRE
 		
 		public CommandBarComboBox AddComboToCommandBar(Command command, CommandBar commandbar, int pos, string caption, bool beginGroup )
 		{
-			CommandBarComboBox cmdBaCombo = null;
-			cmdBaCombo = (CommandBarComboBox)command.AddControl(commandbar,pos);
+			CommandBarComboBox combo = (CommandBarComboBox)command.AddControl(commandbar,pos);
 			
-			if(null != cmdBaCombo)
+			if(null != combo)
 			{
-				cmdBaCombo.Caption  = caption;
-				cmdBaCombo.BeginGroup = beginGroup;
-				cmdBaCombo.Style = MsoComboStyle.msoComboNormal;				
+				combo.Caption  = caption;
+				combo.BeginGroup = beginGroup;
+				combo.Style = MsoComboStyle.msoComboNormal;				
 			}
 			
-			return cmdBaCombo;
+			return combo;
 		}
 		
 		public CommandBarControl AddPopupToCommandBar(Command command, CommandBar commandbar, int pos, string caption, bool begingroup)
 		{
-			CommandBarControl popup = null;
-			popup = (CommandBarControl)command.AddControl(commandbar, pos);
+			CommandBarControl popup = (CommandBarControl)command.AddControl(commandbar, pos);
 			if (null != popup)
 			{
 				popup.Caption = caption;
@@ -182,8 +180,7 @@ namespace MRE
 
 		public CommandBarButton AddButtonToCommandBar(Command command, CommandBar commandBar, int position, string caption, bool beginGroup)
 		{
-			CommandBarButton button = null;
-			button = (CommandBarButton)command.AddControl(commandBar, position);
+			CommandBarButton button = (CommandBarButton)command.AddControl(commandBar, position);
 
 			if (null != button)
 			{
@@ -210,8 +207,7 @@ namespace MRE
 
 		public CommandBarButton AddButtonToPopup(Command command, CommandBar commandBar, int position, string caption, bool begingroup)
 		{
-			CommandBarButton control = null;
-			control = (CommandBarButton)command.AddControl(commandBar, position);
+			CommandBarButton control = (CommandBarButton)command.AddControl(commandBar, position);
 			
 			if (null!=control)
 			{
@@ -227,7 +223,6 @@ namespace MRE
 		public CommandBar AddCommandBar(string barName)
 		{
 			CommandBars cmdBars = (CommandBars)_application.CommandBars;
-			CommandBar bar = null;
 			
 			try
 			{
@@ -238,7 +233,7 @@ namespace MRE
 			catch{}
 			
 			// A null parent makes the new toolbar stand alone, not a child of another bar.
-			bar = (CommandBar)_application.Commands.AddCommandBar(barName, vsCommandBarType.vsCommandBarTypeToolbar, null, 1);
+			CommandBar bar = (CommandBar)_application.Commands.AddCommandBar(barName, vsCommandBarType.vsCommandBarTypeToolbar, null, 1);
 			
 			bar.Position = MsoBarPosition.msoBarTop;
 			// Row 5 with top docking places the bar among the upper toolbar rows.
@@ -254,7 +249,6 @@ namespace MRE
 		/// <returns>CommandBar instance</returns>
 		public CommandBar AddSubMenuCommandBar(CommandBar cmdBar, string barName, string barCaption)
 		{
-			CommandBar bar = null;
 			CommandBars cmdBars = (CommandBars)_application.CommandBars;
 
 			try
@@ -270,8 +264,7 @@ namespace MRE
 			}
 			
 			// Count + 1 appends the submenu after every control already on the parent bar.
-			bar = (CommandBar)_application.Commands.AddCommandBar(barName, vsCommandBarType.vsCommandBarTypeMenu, cmdBar, cmdBar.Controls.Count + 1 );
-			return bar;
+			return (CommandBar)_application.Commands.AddCommandBar(barName, vsCommandBarType.vsCommandBarTypeMenu, cmdBar, cmdBar.Controls.Count + 1 );
 		}
 		
 		/// <param name="cmdName">Name</param>
