@@ -48,8 +48,7 @@ namespace VRELauncher
                 _fileFilterCollection = (IVCCollection)_vcProj.Filters;
                 _makefile = new MakefileGen(_makeFileName);
                 // This header line is written at construction, before anything ParserVCProj emits.
-                string writeString = String.Format("#makefile - {0}", _projectName);
-                _makefile.WriteComment(writeString);
+                _makefile.WriteComment(String.Format("#makefile - {0}", _projectName));
                 // Each leaf filter appends "$(NAME) " to this list.
                 _srcGroup = "SRCS=";
             }
@@ -138,7 +137,7 @@ namespace VRELauncher
             // dirs give " -W  -O0 -g -Oinline  ".
             flags = flags + " " + value;
             //WarningAsErrors
-            value = (tool.WarnAsError == true) ? "-Werror" : "";
+            value = tool.WarnAsError ? "-Werror" : "";
             flags = flags + " " + value;
             //Optimization
             optimizeOption opt = tool.Optimization;
@@ -228,8 +227,7 @@ namespace VRELauncher
         /// <param name="tool">VCLinkerTool</param>
         private string CreateLibFlags(VCLinkerTool tool)
         {
-            string value = null;
-            value = tool.AdditionalDependencies;
+            string value = tool.AdditionalDependencies;
             _additionalDependence = value;
             if (value != null)
             {
@@ -253,8 +251,7 @@ namespace VRELauncher
         private string CreateLinkFlags(VCLinkerTool tool)
         {
             string flags = "";
-            string value = "";
-            value = tool.AdditionalLibraryDirectories;
+            string value = tool.AdditionalLibraryDirectories;
             _includeLib = value;
             if (value != null)
             {
@@ -303,14 +300,13 @@ namespace VRELauncher
             IVCCollection filtercol = (IVCCollection)filter.Filters;
             if (filtercol.Count == 0)
             {
-                string writeString = string.Empty;
                 // "Source Files" becomes the variable SOURCE_FILES.
                 string name = filter.Name.Replace(" ", "_");
                 name = name.ToUpper();
                 IVCCollection filecol = (IVCCollection)filter.Files;
                 // A filter with no files gets no line continuation, so make does not join the
                 // next line to it.
-                writeString = String.Format(filecol.Count > 0 ? "{0}= \\" : "{0}=", name);
+                string writeString = String.Format(filecol.Count > 0 ? "{0}= \\" : "{0}=", name);
                 _makefile.WriteComment(writeString);
                 _srcGroup = _srcGroup + "$(" + name + ") ";
                 int i = 0;
@@ -357,8 +353,7 @@ namespace VRELauncher
                 RecursiveParserSource(tempFilter);
             }
             // Written after all groups, so SRCS names only variables defined above it.
-            string writeString = String.Format("{0}", _srcGroup);
-            _makefile.WriteComment(writeString);
+            _makefile.WriteComment(_srcGroup);
         }
 
         #endregion
