@@ -6,7 +6,7 @@ namespace VRELauncher
 {
     class BitmapForm
     {
-        private static int _broderHeight;
+        private static int _borderHeight;
         private static int _FormUpHeight;
         private static int _initFormHeight;
         
@@ -16,7 +16,7 @@ namespace VRELauncher
         /// </summary>
         public BitmapForm() 
         {
-            _broderHeight = 0;
+            _borderHeight = 0;
             _FormUpHeight = 0;
             _initFormHeight = 0;
         }
@@ -41,7 +41,7 @@ namespace VRELauncher
 
                 // Difference between the bitmap height and the height the form actually ended up
                 // with after the border was removed and the size set.
-                _broderHeight = bitmap.Height - parent.Size.Height;
+                _borderHeight = bitmap.Height - parent.Size.Height;
                 _FormUpHeight = parent.Size.Height;
                 
                 using (GraphicsPath graphicsPath = CalculateControlGraphicsPath(bitmap))
@@ -60,7 +60,7 @@ namespace VRELauncher
             }
         }
         
-        public static int GetBroderHeight() { return _broderHeight; }
+        public static int GetBorderHeight() { return _borderHeight; }
         public static int GetFormUpHeight() { return _FormUpHeight; }
         public static int GetInitformHeight() { return _initFormHeight; }
 
@@ -69,21 +69,20 @@ namespace VRELauncher
         {
             GraphicsPath path = new GraphicsPath();
             // The top-left pixel sets the transparent colour, so the bitmap must be at least 1x1.
-            Color port = bitmap.GetPixel(0, 0);
+            Color background = bitmap.GetPixel(0, 0);
             int x = 0;
             for (int y = 0; y < bitmap.Height; y++)
             {
                 x = 0;
                 for (int i = 0; i < bitmap.Width; i++)
                 {
-                    if (bitmap.GetPixel(i, y) != port)
+                    if (bitmap.GetPixel(i, y) != background)
                     {
                         x = i;
                         int i2 = i;
-                        x = i2;
                         while (i2 < bitmap.Width)
                         {
-                            if (bitmap.GetPixel(i2, y) == port)
+                            if (bitmap.GetPixel(i2, y) == background)
                             {
                                 break;
                             }

@@ -45,15 +45,15 @@ namespace VRELauncher
 
         void InitTreeview()
         {
-            string foldename = cbxDriver.SelectedItem.ToString();
-            FillTree(foldename + tvFolder.PathSeparator);
+            string drive = cbxDriver.SelectedItem.ToString();
+            FillTree(drive + tvFolder.PathSeparator);
         }
 
-        private void FillTree(string foldename)
+        private void FillTree(string folderName)
         {
             tvFolder.BeginUpdate();
             tvFolder.Nodes.Clear();
-            DirectoryInfo rootdir = new DirectoryInfo(foldename);
+            DirectoryInfo rootdir = new DirectoryInfo(folderName);
             if (rootdir.Exists)
             {
                 System.Windows.Forms.TreeNode node = new System.Windows.Forms.TreeNode(rootdir.FullName);
@@ -77,8 +77,8 @@ namespace VRELauncher
                 if (parent.Nodes.Count == 0)
                 {
                     DirectoryInfo fold = new DirectoryInfo(fixPath(parent));
-                    DirectoryInfo[] foldels = fold.GetDirectories();
-                    foreach (DirectoryInfo dir in foldels)
+                    DirectoryInfo[] subdirs = fold.GetDirectories();
+                    foreach (DirectoryInfo dir in subdirs)
                     {
                         TreeNode node = new TreeNode(dir.Name);
                         parent.Nodes.Add(node);
@@ -92,11 +92,11 @@ namespace VRELauncher
                         try
                         {
                             DirectoryInfo fold = new DirectoryInfo(fixPath(node));
-                            DirectoryInfo[] foldels = fold.GetDirectories();
-                            foreach (DirectoryInfo dir in foldels)
+                            DirectoryInfo[] subdirs = fold.GetDirectories();
+                            foreach (DirectoryInfo dir in subdirs)
                             {
-                                TreeNode subnod = new TreeNode(dir.Name);
-                                node.Nodes.Add(subnod);
+                                TreeNode subnode = new TreeNode(dir.Name);
+                                node.Nodes.Add(subnode);
                             }
                         }
                         catch (Exception error)
@@ -191,10 +191,9 @@ namespace VRELauncher
 
         private void cbxDriver_SelectedIndexChanged(object sender, EventArgs e)
         {
-            string fold1;
-            fold1 = cbxDriver.SelectedItem.ToString();
-            txtDirName.Text = fold1 + tvFolder.PathSeparator;
-            FillTree(fold1 + tvFolder.PathSeparator);
+            string drive = cbxDriver.SelectedItem.ToString();
+            txtDirName.Text = drive + tvFolder.PathSeparator;
+            FillTree(drive + tvFolder.PathSeparator);
         }
 
         private void tvFolder_AfterSelect(object sender, TreeViewEventArgs e)

@@ -52,13 +52,13 @@ namespace VRELauncher
 				{
 					ImageComboxItem item = (ImageComboxItem)this.Items[e.Index];
 
-					Color forcolor;
+					Color foreColor;
 					// Transparent means the item has no colour of its own, so it uses the default
 					// foreground.
 					if (item.ForeColor == Color.FromKnownColor(KnownColor.Transparent)) 
-						forcolor = e.ForeColor;
+						foreColor = e.ForeColor;
 					else 
-						forcolor = item.ForeColor;
+						foreColor = item.ForeColor;
 
 					Font font = item.Bold?new Font(e.Font,FontStyle.Bold):e.Font;
  
@@ -76,7 +76,7 @@ namespace VRELauncher
 		
 						sf.Alignment = StringAlignment.Near;
 
-						using (SolidBrush brush = new SolidBrush(forcolor))
+						using (SolidBrush brush = new SolidBrush(foreColor))
 							e.Graphics.DrawString(item.Text,font ,brush,
 								new RectangleF(e.Bounds.X+width+x,e.Bounds.Y,e.Bounds.Width - width - x,e.Bounds.Height),sf);
           
@@ -86,7 +86,7 @@ namespace VRELauncher
 					else
 					{
 						sf.Alignment = StringAlignment.Near;
-						using (SolidBrush brush = new SolidBrush(forcolor))
+						using (SolidBrush brush = new SolidBrush(foreColor))
 							e.Graphics.DrawString(item.Text,font ,brush,
 								new RectangleF(e.Bounds.X,e.Bounds.Y,
 								e.Bounds.Width,e.Bounds.Height),sf);
